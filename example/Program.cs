@@ -154,7 +154,7 @@ public static class Host
             default:
                 foreach (MonoBehaviour b in Find(w[0]).GetComponents<MonoBehaviour>())
                 {
-                    MethodInfo m = b.GetType().GetMethod(w[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    MethodInfo m = Engine.Method(b, w[1]);
                     if (m != null) m.Invoke(b, m.GetParameters().Select((p, i) => Arg(w[2 + i], p.ParameterType)).ToArray());
                 }
                 break;

@@ -85,9 +85,15 @@ namespace UnityEngine
         /// <summary>Calls a method by name, public or private, when the component has it.</summary>
         public static object Call(Component c, string name, params object[] args)
         {
-            MethodInfo m = c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = Method(c, name);
             if (m == null) return null;
             return m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
+        }
+
+        /// <summary>The component's method of that name, public or private, or null.</summary>
+        public static MethodInfo Method(Component c, string name)
+        {
+            return c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
     }
 
@@ -129,13 +135,14 @@ namespace UnityEngine
         public Transform transform;
 
         /// <summary>A RectTransform among the types makes it a UI object.</summary>
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name, params Type[] types) : this()
         {
             this.name = name;
-            all.Add(this);
             transform = (Transform)AddComponent(types.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform));
             foreach (Type t in types.Where(t => t != typeof(RectTransform))) AddComponent(t);
         }
+
+        GameObject() { all.Add(this); }
 
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (!transform.parent || transform.parent.gameObject.activeInHierarchy); } }
@@ -166,7 +173,7 @@ namespace UnityEngine
 
         internal GameObject Copy(Transform parent)
         {
-            var copy = new GameObject(name) { tag = tag, active = active };
+            var copy = new GameObject { name = name, tag = tag, active = active };
             copy.components = components.Select(c => c.Clone(copy)).ToList();
             copy.transform = copy.GetComponent<Transform>();
             copy.transform.Attach(parent);

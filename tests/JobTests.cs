@@ -23,6 +23,14 @@ public class JobTests
     static bool On(string name) { return Find(name).activeSelf; }
     static string Text(string name) { return Find(name).GetComponent<Text>().text; }
     static int Logged(string line) { return Engine.log.Count(l => l == line); }
+    static void AssertGameOver(string message, bool restartShown)
+    {
+        Assert.Equal(message, Text("Messages"));
+        Assert.True(On("GameOverGUI"));
+        Assert.Equal(restartShown, On("RestartBtn"));
+        Assert.False(On("InGameGUI"));
+    }
+
     static void ToGame() { Run("wait 0.1", "Menu OnPlayBtn", "wait 5.1"); }
 
     [Fact]
@@ -153,10 +161,7 @@ public class JobTests
         Assert.Equal("+10", Text("FloatingMessage(Clone)"));
         Assert.False(On("GameOverGUI"));
         Run("Main EnemyDie");
-        Assert.Equal("MISSION COMPLETE !", Text("Messages"));
-        Assert.True(On("GameOverGUI"));
-        Assert.False(On("RestartBtn"));
-        Assert.False(On("InGameGUI"));
+        AssertGameOver("MISSION COMPLETE !", false);
         Run("wait 1.1");
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(2, Logged("ad: Chartboost interstitial"));
@@ -175,10 +180,7 @@ public class JobTests
     {
         ToGame();
         Run("Main PlayerDie");
-        Assert.Equal("YOU DIE !", Text("Messages"));
-        Assert.True(On("GameOverGUI"));
-        Assert.True(On("RestartBtn"));
-        Assert.False(On("InGameGUI"));
+        AssertGameOver("YOU DIE !", true);
         Run("wait 0.9");
         Assert.Equal(1, Time.timeScale);
         Run("wait 0.2");
