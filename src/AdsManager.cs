@@ -167,8 +167,9 @@ public class AdsManager : MonoBehaviour
                     }
 
                     Chartboost.showMoreApps(CBLocation.Default);
-                    // The coroutine clears the flag after 60 seconds, since no close callback is
-                    // handled here.
+                    // The coroutine clears the flag 60 seconds after the last opening, since no
+                    // close callback is handled here.
+                    StopCoroutine("DisableMoreGames");
                     StartCoroutine("DisableMoreGames");	//запуск корутины
                     break;
             }

@@ -83,7 +83,9 @@ public class GUIController : MonoBehaviour
 	public void ShowMessage(string msg, bool _effect)
 	{
 		effect = _effect;
-		// Each call starts a new 2-second timer. An earlier timer can hide a newer message early.
+		// Each call restarts the 2-second timer, so an earlier timer can't hide a newer message.
+		StopCoroutine ("ShowHideMessage");
+		messages.GetComponent<RectTransform> ().localPosition = tmpMessagesPos;
 		StartCoroutine ("ShowHideMessage", msg);
 	}
 	public void ShowFloatingMessage(string msg)

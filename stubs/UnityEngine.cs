@@ -227,8 +227,10 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName, object value = null)
         {
-            Run((IEnumerator)Engine.Call(this, methodName, value), null, 0);
+            Run((IEnumerator)Engine.Call(this, methodName, value), methodName, 0);
         }
+
+        public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.name == methodName); }
 
         public void Invoke(string methodName, float time) { Run(Later(methodName), methodName, time); }
 

@@ -113,9 +113,9 @@ public class JobTests
     [Fact]
     public void EscapeLeavesTheMenuButNotWhileMoreGamesShows()
     {
-        Run("wait 0.1", "Menu OnMoreBtn", "key Escape");
+        Run("wait 0.1", "Menu OnMoreBtn", "key Escape", "wait 50", "Menu OnMoreBtn", "wait 15", "key Escape");
         Assert.Equal(1, Logged("level: ads"));
-        Run("wait 60.1", "key Escape");
+        Run("wait 45.1", "key Escape");
         Assert.Equal(2, Logged("level: ads"));
     }
 
@@ -272,6 +272,9 @@ public class JobTests
         Assert.False(On("Messages"));
         Assert.Equal("(0.0, 100.0, 0.0)", Find("Messages").transform.localPosition.ToString());
         Assert.False(floating);
+        Run("Main ShowMessage first true", "wait 1.5", "Main ShowMessage second false", "wait 1");
+        Assert.True(On("Messages"));
+        Assert.Equal("(0.0, 100.0, 0.0)", Find("Messages").transform.localPosition.ToString());
     }
 
     [Fact]
