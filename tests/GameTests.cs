@@ -8,9 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test starts the game as example/ does and drives it with the same commands.</summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Engine.Reset();
         File.Delete(PlayerPrefs.file);
